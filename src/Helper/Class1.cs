@@ -1,0 +1,6 @@
+namespace ElraTor.Helper
+{
+    public class Class1
+    {
+    }
+}

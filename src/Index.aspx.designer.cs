@@ -1,0 +1,7 @@
+namespace ElraTor
+{
+    public partial class Index
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    }
+}
