@@ -1,10 +1,10 @@
-// The jobs, through the running site (bash test.sh starts it) over HTTP, as the pages call the services.
+// The jobs, through the running site (bash test.sh starts it) over HTTP: its pages, and its services as the pages call them.
 using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using Xunit;
 
-public class ServiceTests
+public class SiteTests
 {
     static readonly HttpClient Http = new() { BaseAddress = new Uri("http://127.0.0.1:8080/") };
 
@@ -82,5 +82,17 @@ public class ServiceTests
         var answer = await Call("ArticlesService.asmx/InsertNewArticle", new { iacompany = "Acme", iaimageurl = "", iatitle = "Bad", ialink = "", iacreatedat = notADate, iaarticlecontent = "" });
         Assert.Null(answer);
         Assert.Contains(notADate, await Http.GetStringAsync("ErrorLogs.txt"));
+    }
+
+    [Fact]
+    public async Task EveryPageAnswersWithItsFormOrTable()
+    {
+        foreach (var (page, mark) in new[] { ("Index.aspx", "id=\"form1\""), ("Dashboard.aspx", "id=\"rows\""),
+            ("Companies.aspx", "name=\"logo\""), ("Users.aspx", "name=\"usertype\""), ("WriterDashboard.aspx", "name=\"articlecontent\"") })
+        {
+            var html = await Http.GetStringAsync(page);
+            Assert.Contains(mark, html);
+            Assert.Equal(page != "Index.aspx", html.Contains("href=\"Companies.aspx\""));
+        }
     }
 }
