@@ -3,9 +3,10 @@
 # All that it starts is stopped when the calling script exits.
 set -e
 cd "$(dirname "${BASH_SOURCE[0]}")"
-if ! command -v fastcgi-mono-server4 mcs nginx >/dev/null || ! ls /usr/lib/postgresql/*/bin/pg_ctl >/dev/null 2>&1; then
+packages="mono-fastcgi-server4 mono-devel nginx-light postgresql"
+if ! dpkg -s $packages >/dev/null 2>&1; then
   apt-get update -q
-  DEBIAN_FRONTEND=noninteractive apt-get install -yq mono-fastcgi-server4 mono-devel nginx-light postgresql
+  DEBIAN_FRONTEND=noninteractive apt-get install -yq $packages
 fi
 PATH=$(echo /usr/lib/postgresql/*/bin | tr ' ' ':'):$PATH
 dotnet build -v q src/ElraTor.csproj
