@@ -8,6 +8,7 @@ using System.Text;
 using Npgsql;
 
 var postgres = NpgsqlDataSource.Create(args[0]);
+byte[] collation = [0x09, 0x04, 0xD0, 0x00, 0x34]; // SQL_Latin1_General_CP1_CI_AS
 var listener = new TcpListener(IPAddress.Loopback, 1433);
 listener.Start();
 Console.WriteLine("SQL Server stand-in listening on 127.0.0.1:1433");
@@ -30,7 +31,7 @@ void Serve(TcpClient client)
                 reply.Write([0x00, 0, 11, 0, 6, 0x01, 0, 17, 0, 1, 0xFF, 16, 0, 0, 0, 0, 0, 2]);
             else if (type == 0x10) // LOGIN7: the SQL collation, LOGINACK for TDS 7.4, DONE
             {
-                reply.Write([0xE3, 8, 0, 7, 5, 0x09, 0x04, 0xD0, 0x00, 0x34, 0]);
+                reply.Write([0xE3, 8, 0, 7, 5, .. collation, 0]);
                 var name = Encoding.Unicode.GetBytes("ElraTor stand-in");
                 reply.WriteByte(0xAD);
                 WriteInt(reply, 10 + name.Length, 2);
@@ -102,7 +103,7 @@ void RunProcedure(byte[] data, MemoryStream reply)
         for (int i = 0; i < isInt.Length; i++)
         {
             reply.Write([0, 0, 0, 0, 1, 0]);
-            reply.Write(isInt[i] ? [0x26, 4] : [0xE7, 0xFF, 0xFF, 0x09, 0x04, 0xD0, 0x00, 0x34]);
+            reply.Write(isInt[i] ? [0x26, 4] : [0xE7, 0xFF, 0xFF, .. collation]);
             var name = Encoding.Unicode.GetBytes(reader.GetName(i));
             reply.WriteByte((byte)(name.Length / 2));
             reply.Write(name);
