@@ -28,8 +28,14 @@ namespace ElraTor.Helper
                 cmd.Connection.Close();
 
             cmd.Connection.Open();
-            da.Fill(dt);
-            cmd.Connection.Close();
+            try
+            {
+                da.Fill(dt);
+            }
+            finally
+            {
+                cmd.Connection.Close();
+            }
 
             return dt;
         }
@@ -56,8 +62,14 @@ namespace ElraTor.Helper
                 cmd.Connection.Close();
 
             cmd.Connection.Open();
-            da.Fill(dt);
-            cmd.Connection.Close();
+            try
+            {
+                da.Fill(dt);
+            }
+            finally
+            {
+                cmd.Connection.Close();
+            }
             return dt;
         }
         public DataSet GetDataset(String storedProc, List<SqlParameter> parameters)
@@ -82,8 +94,14 @@ namespace ElraTor.Helper
                 cmd.Connection.Close();
 
             cmd.Connection.Open();
-            da.Fill(dt);
-            cmd.Connection.Close();
+            try
+            {
+                da.Fill(dt);
+            }
+            finally
+            {
+                cmd.Connection.Close();
+            }
             return dt;
         }
         public static void ExecuteQuery(string SQLQuery)
@@ -100,8 +118,14 @@ namespace ElraTor.Helper
                 cmd.Connection.Close();
 
             cmd.Connection.Open();
-            cmd.ExecuteNonQuery();
-            cmd.Connection.Close();
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                cmd.Connection.Close();
+            }
         }
 
         public static void ExecuteQuery(string StoreProc, List<SqlParameter> Parameters)
@@ -123,8 +147,14 @@ namespace ElraTor.Helper
                 cmd.Connection.Close();
 
             cmd.Connection.Open();
-            cmd.ExecuteNonQuery();
-            cmd.Connection.Close();
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                cmd.Connection.Close();
+            }
         }
     }
 }

@@ -7,9 +7,12 @@ namespace ElraTor.Helper
 {
     public class ErrorLogger
     {
+        private static readonly object logLock = new object();
+
         public static void LogError(Exception ex)
         {
             string appPath = Path.Combine(HttpContext.Current.Server.MapPath("ErrorLogs.txt"));
+            lock (logLock)
             using (StreamWriter errorWriter = new StreamWriter(appPath, true))
             {
                 errorWriter.WriteLine("-----------------------------------------------------------------------------");
